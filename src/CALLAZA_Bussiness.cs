@@ -2,7 +2,6 @@ using SAPbouiCOM;
 using SAPbobsCOM;
 using CALLAZA;
 using CALLAZA.Base;
-using CALLAZA.Base.CALLAZA_DI;
 using CALLAZA.Base.AddOn;
 using System;
 using System.Collections;
@@ -293,6 +292,35 @@ namespace CALLAZA.BANKA
         public string CALLAZA_m_ManualSeriesName()
         {
             return CALLAZA_Lang.CALLAZA_m_GetErrMsgBusiness(callaza_i_clsAddOn.CALLAZA_p_AddOnCode, callaza_i_sFormName, "CALLAZA_m_ManualSeriesName_01");
+        }
+
+        /// <summary>
+        /// Načíta riadok nastavení doplnku cez uložený dotaz na nastavenia
+        /// </summary>
+        private void m_GetAddOnSettings()
+        {
+            try
+            {
+                Recordset callaza_l_oRecordset = CALLAZA_m_DoQuery(callaza_i_sSelectOption);
+                if (!callaza_l_oRecordset.EoF)
+                {
+                    DataTable callaza_l_dtNastavenia = new DataTable();
+                    for (int callaza_l_iField = 0; callaza_l_iField < callaza_l_oRecordset.Fields.Count; callaza_l_iField++)
+                    {
+                        callaza_l_dtNastavenia.Columns.Add(callaza_l_oRecordset.Fields.Item(callaza_l_iField).Name, typeof(object));
+                    }
+                    _drNastavenia = callaza_l_dtNastavenia.NewRow();
+                    for (int callaza_l_iField = 0; callaza_l_iField < callaza_l_oRecordset.Fields.Count; callaza_l_iField++)
+                    {
+                        _drNastavenia[callaza_l_iField] = callaza_l_oRecordset.Fields.Item(callaza_l_iField).Value;
+                    }
+                    callaza_l_dtNastavenia.Rows.Add(_drNastavenia);
+                }
+            }
+            catch (Exception exc)
+            {
+                throw exc;
+            }
         }
         #endregion
 

@@ -1,10 +1,6 @@
 using System;
 using SAPbouiCOM;
-using CALLAZA.Base.DataRecord;
-using CALLAZA.Base.Exceptions;
 using CALLAZA.Base.Form;
-using CALLAZA.Base.Lib;
-using CALLAZA.Base.Matrix;
 using Microsoft.VisualBasic;
 
 namespace CALLAZA.BANKA
