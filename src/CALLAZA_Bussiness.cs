@@ -446,16 +446,18 @@ namespace CALLAZA.BANKA
                     }
                 }
 
-                // Empty slots are shifted up so filled lines come first. For example, "A", "", "C"
-                // becomes "A", "C", "".
+                // Empty slots are shifted up so filled lines come first: line 2 first, then line 1,
+                // each clearing the slot it empties. For example, "A", "", "C" becomes "A", "C", "",
+                // and "", "", "C" becomes "C", "", "".
+                if (callaza_a_sAddress2 == "")
+                {
+                    callaza_a_sAddress2 = callaza_a_sAddress3;
+                    callaza_a_sAddress3 = "";
+                }
+
                 if (callaza_a_sAddress1 == "")
                 {
                     callaza_a_sAddress1 = callaza_a_sAddress2;
-                    callaza_a_sAddress2 = callaza_a_sAddress3;
-                }
-
-                if (callaza_a_sAddress2 == "")
-                {
                     callaza_a_sAddress2 = callaza_a_sAddress3;
                     callaza_a_sAddress3 = "";
                 }
