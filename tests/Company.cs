@@ -21,12 +21,13 @@ namespace CALLAZA.BANKA.Tests
 
         public string ConnectionString { get; }
 
-        public object Sql(string sql)
+        public object Sql(string sql, params object[] values)
         {
             using SqliteConnection connection = new SqliteConnection(ConnectionString);
             connection.Open();
             using SqliteCommand command = connection.CreateCommand();
             command.CommandText = sql;
+            for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("$" + i, values[i]);
             return command.ExecuteScalar();
         }
 
