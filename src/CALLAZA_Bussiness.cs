@@ -148,10 +148,6 @@ namespace CALLAZA.BANKA
             get { return _drNastavenia; }
         }
 
-        /// <summary>
-        /// callaza_i_sMessageBOF is never filled by CALLAZA_m_ReadStandardMessages, so this
-        /// property returns "" unless it is set elsewhere in this class.
-        /// </summary>
         public string CALLAZA_p_MessageBOF
         {
             get { return callaza_i_sMessageBOF; }
@@ -275,6 +271,7 @@ namespace CALLAZA.BANKA
         /// </summary>
         public override void CALLAZA_m_ReadStandardMessages()
         {
+            callaza_i_sMessageBOF = CALLAZA_Lang.CALLAZA_m_GetErrMsgBusiness(callaza_i_clsAddOn.CALLAZA_p_AddOnCode, callaza_i_sFormName, "CALLAZA_m_ReadStandardMessages_01");
             callaza_i_sMessageEOF = CALLAZA_Lang.CALLAZA_m_GetErrMsgBusiness(callaza_i_clsAddOn.CALLAZA_p_AddOnCode, callaza_i_sFormName, "CALLAZA_m_ReadStandardMessages_02");
             callaza_i_sMessageYes = CALLAZA_Lang.CALLAZA_m_GetErrMsgBusiness(callaza_i_clsAddOn.CALLAZA_p_AddOnCode, callaza_i_sFormName, "CALLAZA_m_ReadStandardMessages_03");
             callaza_i_sMessageNo = CALLAZA_Lang.CALLAZA_m_GetErrMsgBusiness(callaza_i_clsAddOn.CALLAZA_p_AddOnCode, callaza_i_sFormName, "CALLAZA_m_ReadStandardMessages_04");
