@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -10,9 +11,11 @@ namespace CALLAZA.Base
     /// </summary>
     public static class CALLAZA_Lang
     {
+        private static ConcurrentDictionary<string, XDocument> callaza_i_htFiles = new ConcurrentDictionary<string, XDocument>();
+
         public static string CALLAZA_m_GetErrMsgBusiness(string callaza_a_sAddOnCode, string callaza_a_sFormName, string callaza_a_sKey)
         {
-            XElement callaza_l_oText = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Lang", callaza_a_sAddOnCode + ".xml")).Root.Elements("text")
+            XElement callaza_l_oText = callaza_i_htFiles.GetOrAdd(Path.Combine(AppContext.BaseDirectory, "Lang", callaza_a_sAddOnCode + ".xml"), XDocument.Load).Root.Elements("text")
                 .FirstOrDefault(t => (string)t.Attribute("form") == callaza_a_sFormName && (string)t.Attribute("key") == callaza_a_sKey);
             return callaza_l_oText == null ? "" : callaza_l_oText.Value;
         }
