@@ -302,16 +302,13 @@ namespace CALLAZA.BANKA
                 if (!callaza_l_oRecordset.EoF)
                 {
                     DataTable callaza_l_dtNastavenia = new DataTable();
-                    for (int callaza_l_iField = 0; callaza_l_iField < callaza_l_oRecordset.Fields.Count; callaza_l_iField++)
+                    object[] callaza_l_oValues = new object[callaza_l_oRecordset.Fields.Count];
+                    for (int callaza_l_iField = 0; callaza_l_iField < callaza_l_oValues.Length; callaza_l_iField++)
                     {
                         callaza_l_dtNastavenia.Columns.Add(callaza_l_oRecordset.Fields.Item(callaza_l_iField).Name, typeof(object));
+                        callaza_l_oValues[callaza_l_iField] = callaza_l_oRecordset.Fields.Item(callaza_l_iField).Value;
                     }
-                    _drNastavenia = callaza_l_dtNastavenia.NewRow();
-                    for (int callaza_l_iField = 0; callaza_l_iField < callaza_l_oRecordset.Fields.Count; callaza_l_iField++)
-                    {
-                        _drNastavenia[callaza_l_iField] = callaza_l_oRecordset.Fields.Item(callaza_l_iField).Value;
-                    }
-                    callaza_l_dtNastavenia.Rows.Add(_drNastavenia);
+                    _drNastavenia = callaza_l_dtNastavenia.Rows.Add(callaza_l_oValues);
                 }
             }
             catch (Exception exc)
